@@ -1,0 +1,14 @@
+using GooglePlayGames.Native.PInvoke;
+
+namespace GooglePlayGames
+{
+    /// <summary>
+    /// Builds the platform configuration and the token client.
+    /// </summary>
+    internal interface IClientImpl
+    {
+        PlatformConfiguration CreatePlatformConfiguration();
+
+        TokenClient CreateTokenClient();
+    }
+}
