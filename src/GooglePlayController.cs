@@ -123,7 +123,7 @@ public class GooglePlayController : MonoBehaviour
     public void SetHighScore(int score)
     {
         // The result is ignored, so a failed report is not retried.
-        Social.ReportScore(score, "LEADERBOARD_ID", (bool success) => { });
+        Social.ReportScore(score, KingSwingGooglePlayServices.leaderboard_kings_of_swing, (bool success) => { });
     }
 
     /*************************************************
@@ -135,7 +135,7 @@ public class GooglePlayController : MonoBehaviour
         //if the user is authenticated, show the leaderboard
         if (Social.localUser.authenticated)
         {
-            PlayGamesPlatform.Instance.ShowLeaderboardUI("LEADERBOARD_ID");
+            PlayGamesPlatform.Instance.ShowLeaderboardUI(KingSwingGooglePlayServices.leaderboard_kings_of_swing);
         }
         else
         {
@@ -144,7 +144,7 @@ public class GooglePlayController : MonoBehaviour
             {
                 if (success)
                 {
-                    PlayGamesPlatform.Instance.ShowLeaderboardUI("LEADERBOARD_ID");
+                    PlayGamesPlatform.Instance.ShowLeaderboardUI(KingSwingGooglePlayServices.leaderboard_kings_of_swing);
                     m_signInButton.SetActive(false);
                 }
                 else
@@ -164,17 +164,17 @@ public class GooglePlayController : MonoBehaviour
         // Reports every threshold reached, not just the highest. Example: 25 reports 3, 10 and 20.
         // Progress 100 means fully unlocked.
         if (score >= 3)
-            Social.ReportProgress("ACHIEVEMENT_SCORE_3_ID", 100, (bool success) => { });
+            Social.ReportProgress(KingSwingGooglePlayServices.achievement_baby_steps, 100, (bool success) => { });
         if (score >= 10)
-            Social.ReportProgress("ACHIEVEMENT_SCORE_10_ID", 100, (bool success) => { });
+            Social.ReportProgress(KingSwingGooglePlayServices.achievement_count_swing, 100, (bool success) => { });
         if (score >= 20)
-            Social.ReportProgress("ACHIEVEMENT_SCORE_20_ID", 100, (bool success) => { });
+            Social.ReportProgress(KingSwingGooglePlayServices.achievement_baron_swing, 100, (bool success) => { });
         if (score >= 40)
-            Social.ReportProgress("ACHIEVEMENT_SCORE_40_ID", 100, (bool success) => { });
+            Social.ReportProgress(KingSwingGooglePlayServices.achievement_duke_swing, 100, (bool success) => { });
         if (score >= 80)
-            Social.ReportProgress("ACHIEVEMENT_SCORE_80_ID", 100, (bool success) => { });
+            Social.ReportProgress(KingSwingGooglePlayServices.achievement_prince_swing, 100, (bool success) => { });
         if (score >= 100)
-            Social.ReportProgress("ACHIEVEMENT_SCORE_100_ID", 100, (bool success) => { });
+            Social.ReportProgress(KingSwingGooglePlayServices.achievement_king_swing, 100, (bool success) => { });
     }
 
     public void ShowAchievements()

@@ -65,6 +65,7 @@ public class MoneyMaker : MonoBehaviour {
         if (Advertisement.IsReady(null))
         {
             Advertisement.Show(zone, options);
+            StartCoroutine(WaitForAd());
         }
         else
         {

@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections;
 using System;
-using SimpleJSON;
 using GooglePlayGames;
 using GooglePlayGames.BasicApi;
 using UnityEngine.Events;

@@ -1,6 +1,5 @@
 using UnityEngine;
 
-using SimpleJSON;
 using GooglePlayGames;
 using GooglePlayGames.BasicApi;
 
