@@ -86,10 +86,10 @@ public class PlayerSegment : MonoBehaviour
 		}
 
         // A press swings the arm that is not holding, and m_lastSwing remembers it for the
-        // release.
+        // release, also once the swinging arm has grabbed while the press is held.
         if (isTouchDown && !isTouchUp)
         {
-            if (m_leftArm.m_isAttached)
+            if (m_leftArm.m_isAttached && !m_leftArmSwing)
             {
                 m_rightArmSwing = true;
                 m_lastSwing = m_rightArm;

@@ -4,30 +4,15 @@ using System.Runtime.Serialization.Formatters.Binary;
 using UnityEngine;
 using Xunit;
 
-[assembly: CollectionBehavior(DisableTestParallelization = true)]
-
 public class PlayerDataTests
 {
-    static PlayerDataController Launch(string folder)
-    {
-        Engine.Reset();
-        Application.persistentDataPath = folder;
-        Engine.AddScene("Data", () =>
-        {
-            new GameObject().AddComponent<PlayerDataController>();
-            new GameObject().AddComponent<GooglePlayController>();
-        });
-        Application.LoadLevel(0);
-        Engine.Run(0.1f);
-        GooglePlayController.Instance.Init();
-        return PlayerDataController.PlayerData;
-    }
-
     [Fact]
     public void SavedOnQuitAndReadBackAtTheNextStart()
     {
         string folder = Directory.CreateTempSubdirectory().FullName;
-        PlayerDataController data = Launch(folder);
+        Game.Boot(folder);
+        Engine.Run(0.1f);
+        PlayerDataController data = PlayerDataController.PlayerData;
         Assert.True(data.GetSoundState());
         Assert.Equal(0, data.GetHighScore());
         Assert.False(data.GetGooglePlayCancelState());
@@ -37,7 +22,9 @@ public class PlayerDataTests
         data.SetGooglePlayCancelState(true);
         Application.Quit();
 
-        data = Launch(folder);
+        Game.Boot(folder);
+        Engine.Run(0.1f);
+        data = PlayerDataController.PlayerData;
         Assert.Equal(12, data.GetHighScore());
         Assert.False(data.GetSoundState());
         Assert.True(data.GetGooglePlayCancelState());

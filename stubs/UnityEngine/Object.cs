@@ -85,6 +85,9 @@ namespace UnityEngine
 
         public T GetComponent<T>() where T : Component => components.OfType<T>().FirstOrDefault();
 
+        public static GameObject[] FindGameObjectsWithTag(string tag) =>
+            Engine.objects.Where(go => go.tag == tag && go.activeInHierarchy).ToArray();
+
         public T AddComponent<T>() where T : Component, new()
         {
             T c = new T { gameObject = this };
