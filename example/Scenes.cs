@@ -251,7 +251,7 @@ public class Scenes
         player.transform.position = next.transform.position + new Vector3(0, -2);
     }
 
-    static HandSegment HandOf(ArmSegment arm) => Enumerable.Range(0, arm.transform.childCount)
+    public static HandSegment HandOf(ArmSegment arm) => Enumerable.Range(0, arm.transform.childCount)
         .Select(i => arm.transform.GetChild(i).GetComponent<HandSegment>()).First(h => h);
 
     /// <summary>The grab points that can be touched, nearest first.</summary>

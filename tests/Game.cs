@@ -35,7 +35,22 @@ static class Game
             game.Command(command);
     }
 
-    public static string[] Sounds => SoundController.SoundComponent.played.Select(p => p.clip).ToArray();
+    /// <summary>Restarts Main as the player's death does.</summary>
+    public static void Reload(this Scenes game)
+    {
+        game.main.LoadLevel("Main");
+        Engine.Run(0.1f);
+    }
+
+    /// <summary>Grips the next points with alternate hands, right first: press, touch, release.</summary>
+    public static void Grips(this Scenes game, int count)
+    {
+        for (int i = 0; i < count; i++)
+            game.Run("down", i % 2 == 0 ? "grab right" : "grab left", "up");
+    }
+
+    /// <summary>The clips played aloud: the loader's silent preload left out.</summary>
+    public static string[] Sounds => SoundController.SoundComponent.played.Where(p => p.volume > 0).Select(p => p.clip).ToArray();
 
     public static string Printed(Action action)
     {

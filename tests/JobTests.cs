@@ -14,12 +14,6 @@ public class JobTests
         .Where(c => c.transform.position.x > game.player.transform.position.x + 0.01f)
         .Select(c => c.GetComponent<GrabberPoolElement>().ScoreAmount).ToArray();
 
-    static void Reload(Scenes game)
-    {
-        game.main.LoadLevel("Main");
-        Engine.Run(0.1f);
-    }
-
     [Fact]
     public void LaunchLoadsMainAfterThreeSecondsAndCountsTheSession()
     {
@@ -54,7 +48,7 @@ public class JobTests
         Assert.False(game.leftArm.m_isAttached);
         game.Run("down", "grab left");
         Assert.Equal("2", game.score.text);
-        Assert.Equal(new[] { "Down", "HighScore", "Up", "Down", "Grab1" }, Game.Sounds.Skip(4));
+        Assert.Equal(new[] { "Down", "HighScore", "Up", "Down", "Grab1" }, Game.Sounds);
     }
 
     [Fact]
@@ -75,12 +69,13 @@ public class JobTests
     public void ANewBestBringsTheCrownAndIsSavedAndReported()
     {
         Scenes game = Game.Play();
-        game.Run("down", "grab right", "up");
+        game.Grips(1);
         Assert.True(game.crown.m_confetti.isPlaying);
         Assert.Contains("HighScore", Game.Sounds);
         game.Run("wait 1");
         Assert.True(game.wornCrown.GetComponent<SpriteRenderer>().enabled);
         game.Run("down", "grab left", "up", "down", "grab right");
+        Assert.Equal("3", game.score.text);
         Assert.Equal(3, PlayerDataController.PlayerData.GetHighScore());
         Assert.Equal(3, PlayGamesPlatform.Instance.scores[KingSwingGooglePlayServices.leaderboard_kings_of_swing]);
         Assert.Equal(new[] { KingSwingGooglePlayServices.achievement_baby_steps }, PlayGamesPlatform.Instance.achievements.Keys);
@@ -109,10 +104,10 @@ public class JobTests
         int finished = 0;
         MoneyMaker.Instance.m_advertFinished.AddListener(() => finished++);
         PlayerDataController.PlayerData.UpdateScoreToSave(11);
-        Reload(game);
-        Reload(game);
+        game.Reload();
+        game.Reload();
         Assert.False(Advertisement.isShowing);
-        Reload(game);
+        game.Reload();
         Assert.True(Advertisement.isShowing);
         Assert.Equal(0, Time.timeScale);
         game.Run("ad finish");
@@ -121,18 +116,18 @@ public class JobTests
     }
 
     [Fact]
-    public void TheNoAdsPurchaseAnswersUnpaidAndAnOwnedItemStopsAds()
+    public void TheNoAdsPurchaseAnswersUnpaidAndABoughtItemStopsAds()
     {
         Scenes game = Game.Play();
         game.Run("click noads");
         Assert.True(game.noAdsButton.activeSelf);
         Assert.False(SoomlaShopController.Instance.IsNoMoreAdsPurchased());
 
-        game = Game.Play(null, () => StoreInventory.GiveItem("no_ads_lifetime", 1));
+        StoreEvents.OnItemPurchased(StoreAssets.NO_ADS_LTVG, "");
         Assert.False(game.noAdsButton.activeSelf);
         PlayerDataController.PlayerData.UpdateScoreToSave(11);
         for (int i = 0; i < 3; i++)
-            Reload(game);
+            game.Reload();
         Assert.False(Advertisement.isShowing);
     }
 
@@ -193,7 +188,7 @@ public class JobTests
     public void TheFirstTouchStopsTheStoreServiceAndSlidesTheMenu()
     {
         Scenes game = Game.Play();
-        Reload(game);
+        game.Reload();
         Assert.True(SoomlaStore.backgroundServiceStarted);
         game.Run("down", "up", "down");
         Assert.False(SoomlaStore.backgroundServiceStarted);
