@@ -242,14 +242,18 @@ public class Scenes
         Collider2D next = GrabPoints().FirstOrDefault(c => c.transform.position.x > from + 0.01f);
         if (!next)
             return;
-        hand.gameObject.SendMessage("OnCollisionEnter2D", new Collision2D
-        {
-            collider = next,
-            contacts = new[] { new ContactPoint2D { point = next.transform.position } },
-        });
+        Touch(hand, next);
         player.GetComponent<Rigidbody2D>().velocity = new Vector2(0, 0);
         player.transform.position = next.transform.position + new Vector3(0, -2);
     }
+
+    /// <summary>The physics reporting that a hand touched a point.</summary>
+    public static void Touch(HandSegment hand, Collider2D point) =>
+        hand.gameObject.SendMessage("OnCollisionEnter2D", new Collision2D
+        {
+            collider = point,
+            contacts = new[] { new ContactPoint2D { point = point.transform.position } },
+        });
 
     public static HandSegment HandOf(ArmSegment arm) => Enumerable.Range(0, arm.transform.childCount)
         .Select(i => arm.transform.GetChild(i).GetComponent<HandSegment>()).First(h => h);
@@ -257,6 +261,9 @@ public class Scenes
     /// <summary>The grab points that can be touched, nearest first.</summary>
     public Collider2D[] GrabPoints() => GameObject.FindGameObjectsWithTag(GrabTag)
         .Select(go => go.GetComponent<Collider2D>()).Where(c => c.enabled).OrderBy(c => c.transform.position.x).ToArray();
+
+    /// <summary>The grab points ahead of the player.</summary>
+    public Collider2D[] PointsAhead() => GrabPoints().Where(c => c.transform.position.x > player.transform.position.x + 0.01f).ToArray();
 
     void Click(string button)
     {
@@ -281,7 +288,7 @@ public class Scenes
             return "loading";
         string Hand(ArmSegment arm) => arm.m_isAttached ? "holds" : "free";
         string buttons = (signInButton.activeSelf ? " signin" : "") + (noAdsButton.activeSelf ? " noads" : "");
-        string points = string.Join(" ", GrabPoints().Where(c => c.transform.position.x > player.transform.position.x + 0.01f)
+        string points = string.Join(" ", PointsAhead()
             .Select(c => c.GetComponent<GrabberPoolElement>().ScoreAmount + "@" + c.transform.position));
         return $"score {score.text} best {best.text} | left {Hand(leftArm)}, right {Hand(rightArm)} | {(player.PlayerAlive ? "alive" : "dead")}"
             + (wornCrown.GetComponent<SpriteRenderer>().enabled ? " crowned" : "")

@@ -10,10 +10,6 @@ using Xunit;
 /// <summary>One test a job, through the scenes as the example host builds them.</summary>
 public class JobTests
 {
-    static int[] Ahead(Scenes game) => game.GrabPoints()
-        .Where(c => c.transform.position.x > game.player.transform.position.x + 0.01f)
-        .Select(c => c.GetComponent<GrabberPoolElement>().ScoreAmount).ToArray();
-
     [Fact]
     public void LaunchLoadsMainAfterThreeSecondsAndCountsTheSession()
     {
@@ -55,7 +51,7 @@ public class JobTests
     public void PointsAreLaidAheadFadedAndRecycled()
     {
         Scenes game = Game.Play();
-        Assert.Equal(new[] { 1, 2, 3, 4, 5 }, Ahead(game));
+        Assert.Equal(new[] { 1, 2, 3, 4, 5 }, game.PointsAhead().Select(c => c.GetComponent<GrabberPoolElement>().ScoreAmount));
         Assert.Equal(new Vector3(3, 5).ToString(), game.crown.transform.position.ToString());
         GameObject first = game.GrabPoints()[1].gameObject;
         game.Run("down", "grab right", "wait 1.5");

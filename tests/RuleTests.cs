@@ -10,13 +10,6 @@ using Xunit;
 /// <summary>The rules, branches and error paths the jobs rest on.</summary>
 public class RuleTests
 {
-    static void Touch(HandSegment hand, GameObject point) =>
-        hand.gameObject.SendMessage("OnCollisionEnter2D", new Collision2D
-        {
-            collider = point.GetComponent<Collider2D>(),
-            contacts = new[] { new ContactPoint2D { point = point.transform.position } },
-        });
-
     [Fact]
     public void GrabSoundsGoBackAndForthAndPressSoundsPlayOnAChange()
     {
@@ -65,7 +58,7 @@ public class RuleTests
         Scenes game = Game.Play();
         GameObject other = game.GrabPoints()[1].gameObject;
         other.tag = "Wall";
-        Touch(Scenes.HandOf(game.rightArm), other);
+        Scenes.Touch(Scenes.HandOf(game.rightArm), other.GetComponent<Collider2D>());
         Assert.False(game.rightArm.m_isAttached);
         other.tag = Scenes.GrabTag;
 
@@ -79,7 +72,7 @@ public class RuleTests
     public void AChildPointTakesHalfTheTimeAndTheStartingGrabIsOnlyDeactivated()
     {
         Scenes game = Game.Play();
-        Touch(Scenes.HandOf(game.leftArm), game.startGrab);
+        Scenes.Touch(Scenes.HandOf(game.leftArm), game.startGrab.GetComponent<Collider2D>());
         game.Grips(4);
         GameObject longPoint = game.GrabPoints().Single(c => c.GetComponent<GrabberPoolElement>().ScoreAmount == 4).gameObject;
         GameObject child = longPoint.transform.GetChild(0).gameObject;
