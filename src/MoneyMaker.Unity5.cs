@@ -62,7 +62,7 @@ public class MoneyMaker : MonoBehaviour {
         ShowOptions options = new ShowOptions();
         options.resultCallback = AdCallbackhandler;
 
-        if (Advertisement.IsReady(null))
+        if (Advertisement.IsReady(zone))
         {
             Advertisement.Show(zone, options);
             StartCoroutine(WaitForAd());

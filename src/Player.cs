@@ -54,6 +54,7 @@ public class Player : MonoBehaviour {
         if (!PlayerDataController.PlayerData)
         {
             Application.LoadLevel(0);
+            return;
         }
         m_isAlive = true;
         m_beatHighScore = false;

@@ -138,6 +138,7 @@ public class PlayerDataController : MonoBehaviour {
 	{
 		if(File.Exists(Application.persistentDataPath + "/GameData.dat"))
 			File.Delete(Application.persistentDataPath + "/GameData.dat");
+		m_saveState = false;
 		Application.Quit();
 	}
 

@@ -162,7 +162,6 @@ public class RuleTests
         Assert.Equal(0, PlayerDataController.PlayerData.GetHighScore());
 
         PlayerDataController.PlayerData.Save();
-        PlayerDataController.PlayerData.m_saveState = false;
         PlayerDataController.PlayerData.DeleteState();
         Assert.False(File.Exists(save));
         Assert.False(Engine.Running);
